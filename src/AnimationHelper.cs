@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Parameterless callback with no return value.
+/// </summary>
+public delegate void DelegateFunction();
