@@ -32,7 +32,7 @@ public class Manager : MonoBehaviour {
     public OrangeAct[] oranges;
 
     /// <summary>
-    /// Indexes timeMax, so it must stay in 0..2.
+    /// Unused: the time per question follows Difficulty.difficulty, set on the title.
     /// </summary>
     public static int difficulty = 0;
     public static int rightNum = 0;
@@ -88,8 +88,8 @@ public class Manager : MonoBehaviour {
 
         // Start begins in Wanting. The 3-second want countdown from SetWantBlock overwrites this
         // value straight away.
-        timeCount = timeMax[difficulty];
-        clockCtrl.SetTimeNumber(timeMax[difficulty]);
+        timeCount = timeMax[Difficulty.difficulty];
+        clockCtrl.SetTimeNumber(timeMax[Difficulty.difficulty]);
 
         score = 0;
         // The board shows the round being played, so the 0-based score is shown plus one.
@@ -439,7 +439,8 @@ public class Manager : MonoBehaviour {
             answerCount = 0;
             
             // Resets both fruit kinds whenever the arrays are non-empty, even when only one kind
-            // was used this round. The unused kind's index arrays must still be valid.
+            // was used this round, but for the oranges of a mixed round whose apple half is done:
+            // they are answered next. The unused kind's index arrays must still be valid.
             if(apples.Length > 0)
             {
                 for (int i = 0; i < 3; i++)
@@ -448,7 +449,7 @@ public class Manager : MonoBehaviour {
                 }
             }
 
-            if(oranges.Length > 0)
+            if(oranges.Length > 0 && (sceneMode != 2 || fruitMode == 1))
             {
                 for (int i = 0; i < 3; i++)
                 {
@@ -508,9 +509,9 @@ public class Manager : MonoBehaviour {
     {
         mode = RunningMode.Running;
 
-        timeCount = timeMax[difficulty];
+        timeCount = timeMax[Difficulty.difficulty];
         
-        clockCtrl.SetTimeNumber(timeMax[difficulty]);
+        clockCtrl.SetTimeNumber(timeMax[Difficulty.difficulty]);
 
         monkeyCtrl.SetMonkeyMove();
 
