@@ -64,7 +64,7 @@ public class TitleTests {
 }
 
 public class GameTests {
-	static float Fallen (string[] fruits) {
+	static int Fallen (string[] fruits) {
 		return fruits.Count(n => Play.Find(n) == null || Play.Find(n).transform.position.z == -5f);
 	}
 
