@@ -156,17 +156,18 @@ public static class Scenes {
 	private static GameObject ScoreView () {
 		GameObject view= new GameObject("com_score");
 		com_score_main main= view.AddComponent<com_score_main>();
+		Func<string, string, GameObject> part= (name, element) => Sprite(Make(name, view.transform, 0f, 0f), scoreArt, element).gameObject;
 		main.text= scoreArt;
-		main.scoreBlack= Sprite(Make("Black", view.transform, 0f, 0f), scoreArt, "com_score_black").gameObject;
-		main.scoreBg= Sprite(Make("Bg", view.transform, 0f, 0f), scoreArt, "com_score_bg").gameObject;
-		main.scoreWord= Sprite(Make("Word", view.transform, 0f, 0f), scoreArt, "com_score_word_0").gameObject;
+		main.scoreBlack= part("Black", "com_score_black");
+		main.scoreBg= part("Bg", "com_score_bg");
+		main.scoreWord= part("Word", "com_score_word_0");
 		for (int i= 0; i < 5; i++) {
-			main.scoreNNN[i]= Sprite(Make("Num" + i, view.transform, 0f, 0f), scoreArt, "com_score_num_0").gameObject;
+			main.scoreNNN[i]= part("Num" + i, "com_score_num_0");
 		}
 		main.scoreBtn01= HomeButton("Btn01", view.transform, scoreArt, "com_score_btn01").gameObject;
-		main.scoreBtn02= Sprite(Make("Btn02", view.transform, 0f, 0f), scoreArt, "com_score_btn02").gameObject;
+		main.scoreBtn02= part("Btn02", "com_score_btn02");
 		for (int i= 0; i < 3; i++) {
-			main.scoreStar[i]= Sprite(Make("Slot" + i, view.transform, 0f, 0f), scoreArt, "com_score_slot").gameObject;
+			main.scoreStar[i]= part("Slot" + i, "com_score_slot");
 		}
 		main.com_star= Engine.Prefab(Sprite(new GameObject("Star"), scoreArt, "com_score_star").gameObject);
 		main.com_star_anim= Engine.Prefab(Sprite(new GameObject("StarAnim"), scoreArt, "com_score_star_anim").gameObject);
