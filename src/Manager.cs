@@ -356,7 +356,7 @@ public class Manager : MonoBehaviour {
 
             mode = RunningMode.LevelComplete;
             monkeyCtrl.animCtrl.Stop();
-            soundCtrl.GetComponent<AudioSource>().Stop();
+            soundCtrl.StopMusic();
             return;
         }
         else

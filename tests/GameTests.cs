@@ -147,6 +147,14 @@ public class GameTests {
 	}
 
 	[Fact]
+	public void GeneralManagerGameEndStopsTheMusic () {
+		Play.Game("1", "--manager");
+		Play.Until(() => Manager.mode == Manager.RunningMode.LevelComplete, 400f);
+		Play.Run("wait 1");
+		Assert.False(Play.Get<AudioSource>("Sound").isPlaying);
+	}
+
+	[Fact]
 	public void RightThroughoutEndsOnTopWordThreeStarsAnd10000 () {
 		Play.Game("1");
 		Assert.Equal("com_score_word_3 3 10000", Play.AppleGame(30));
