@@ -75,19 +75,23 @@ public class BeginningButton : MonoBehaviour {
 		} else {
 			
 			// Roll: the old label moves up and is removed at y 100 while the new one climbs from
-			// -200 to 0 at twice the speed; both arriving ends the roll.
+			// -200 to 0 at twice the speed; both arriving ends the roll. Each counts its arrival
+			// once, whichever frame it comes in.
 			int roll_id=0;
 			float at=300f*Time.deltaTime;
-			Vector3 asd = words[roll_id].transform.localPosition;
+			Vector3 asd;
+			if (words[roll_id]) {
+				asd = words[roll_id].transform.localPosition;
 				asd.y+=at;
 				if (asd.y>=100){ asd.y=-100; GameObject.Destroy(words[roll_id].gameObject);
 					clip.UpdateClipList(); onPositionCount++; }
 				else{
 					words[roll_id].transform.localPosition=asd;
 				}
+			}
 			roll_id=1;
 				 asd = words[roll_id].transform.localPosition;
-			asd.y+=at*2; if (asd.y>=0){ asd.y=0; onPositionCount++; }
+			if (asd.y<0){ asd.y+=at*2; if (asd.y>=0){ asd.y=0; onPositionCount++; } }
 				words[roll_id].transform.localPosition=asd;
 			
 			// words[0] must become the new label before the next roll, which destroys words[0].

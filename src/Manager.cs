@@ -146,6 +146,7 @@ public class Manager : MonoBehaviour {
             if(timeCount == 0)
             {
                 mode = RunningMode.Dropping;
+                isRight = false;
                 // Forces the next DropOver to finish the whole round. In the mixed scene a timeout
                 // during the apple half therefore skips the orange half.
                 fruitMode = 1;

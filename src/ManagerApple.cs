@@ -103,6 +103,7 @@ public class ManagerApple : MonoBehaviour {
             if(timeCount == 0)
             {
                 Manager.mode =Manager.RunningMode.Dropping;
+                isRight = false;
 
                 monkeyCtrl.SetMonkeyFail();
                 for (int i = 0; i < 3; i++)

@@ -104,6 +104,7 @@ public class ManagerAppleAndOrange : MonoBehaviour {
             if(timeCount == 0)
             {
                 Manager.mode = Manager.RunningMode.Dropping;
+                isRight = false;
                 
                 monkeyCtrl.SetMonkeyFail();
                 if(fruitMode == FruitMode.Apple)

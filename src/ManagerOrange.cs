@@ -101,6 +101,7 @@ public class ManagerOrange : MonoBehaviour
 				// On timeout, all three oranges fall as if answered wrong, and the round then ends
 				// through DropOver.
 				Manager.mode = Manager.RunningMode.Dropping;
+				isRight = false;
 				monkeyCtrl.SetMonkeyFail();
 				for(int i = 0; i < 3; i++)
 				{

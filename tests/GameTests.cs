@@ -38,6 +38,13 @@ public class TitleTests {
 			Assert.Equal(labels[i] + "(Clone)", label.name);
 			Assert.Equal(-100f, label.position.y);
 		}
+		// At 21 frames a second the old label arrives a frame before the new one.
+		Play.Run("tap Difficulty");
+		for (int i= 0; i < 21; i++) {
+			Engine.Step(1f / 21f, false, new Vector3(0f, 0f, 0f), false);
+		}
+		Assert.Equal(1, Difficulty.difficulty);
+		Assert.Equal("Normal(Clone)", Assert.Single(Play.Find("Clip").transform.Cast<Transform>()).name);
 	}
 
 	[Fact]
@@ -102,6 +109,20 @@ public class GameTests {
 		Play.Run("wait 0.2");
 		Assert.Equal(3, Fallen(apples));
 		Assert.Equal("MonkeyFail", Play.Get<MonkeyAct>("Monkey").animCtrl.GetCurrentAnimation().name);
+	}
+
+	[Theory]
+	[InlineData("Apple", "1")]
+	[InlineData("Orange", "2")]
+	[InlineData("Apple", "3")]
+	[InlineData("Apple", "1 --manager")]
+	public void TimeoutAfterARightAnswerPlaysTheFailSound (string kind, string scene) {
+		Play.Game(scene.Split(' '));
+		Play.Answer(kind, true);
+		int from= Play.Output.Length;
+		Play.Until(() => Manager.mode == Manager.RunningMode.Dropping);
+		Play.Until(() => Manager.mode != Manager.RunningMode.Dropping);
+		Assert.Single(Regex.Matches(Play.Output.Substring(from), @"\[sound fail\]"));
 	}
 
 	[Fact]
