@@ -254,16 +254,16 @@ public class Manager : MonoBehaviour {
         while (_answerIdx[0] == _answerIdx[2] || _answerIdx[1] == _answerIdx[2]);
 
         //题目类型随机
-        int tmp = 0;
+        int lastAnswer = 0;
         if(sceneMode == 0 || (sceneMode == 2 && fruitMode == 0))
         {
             arrayLength = questionNum[0];
-            tmp = lastAlphabet;
+            lastAnswer = lastAlphabet;
         }
         else
         {
             arrayLength = questionNum[1];
-            tmp = lastNumber;
+            lastAnswer = lastNumber;
         }
         
         //需要达到的目标随机
@@ -273,7 +273,7 @@ public class Manager : MonoBehaviour {
             // never repeats twice running. Only slot 0 is checked against it.
             _answers[0] = Random.Range(0, arrayLength);
         }
-        while (_answers[0] == tmp);
+        while (_answers[0] == lastAnswer);
 
         do
         {

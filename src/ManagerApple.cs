@@ -137,15 +137,13 @@ public class ManagerApple : MonoBehaviour {
         while (answerIdx[0] == answerIdx[2] || answerIdx[1] == answerIdx[2]);
 
         //题目类型随机
-        int tmp = 0;
         arrayLength = questionNum[0];
-        tmp = lastAlphabet;
         //需要达到的目标随机
         do
         {
             answers[0] = Random.Range(0, arrayLength);
         }
-        while (answers[0] == tmp);
+        while (answers[0] == lastAlphabet);
 
         do
         {
@@ -195,9 +193,7 @@ public class ManagerApple : MonoBehaviour {
             while (answerIdx[0] == answerIdx[2] || answerIdx[1] == answerIdx[2]);
 
             //题目类型随机
-            int tmp = 0;
             arrayLength = questionNum[0];
-            tmp = lastAlphabet;
 
             //需要达到的目标随机
             do
@@ -205,7 +201,7 @@ public class ManagerApple : MonoBehaviour {
                 // The wanted letter never matches the previous round's wanted letter.
                 answers[0] = Random.Range(0, arrayLength);
             }
-            while (answers[0] == tmp);
+            while (answers[0] == lastAlphabet);
 
             do
             {
@@ -239,10 +235,9 @@ public class ManagerApple : MonoBehaviour {
             int effectType = 0;
             int rate = 0;
 
-            int g = goalLevel;
             // Integer percent of correct rounds. For example, 24 right out of 30 gives 80, which
             // is three stars.
-            rate = rightNum * 100 / g;
+            rate = rightNum * 100 / goalLevel;
             
             if (rate == 0)
             {
@@ -310,7 +305,7 @@ public class ManagerApple : MonoBehaviour {
     public void DropOver(bool isRightAnswer)
     {
         answerCount++;
-         bool isCanFlag = false;
+         bool isOver = false;
         // On a correct answer, answerCount is reset after the first landing. Later calls from the
         // other apples, if any, would start the count again.
         if (answerCount == 1)
@@ -321,12 +316,12 @@ public class ManagerApple : MonoBehaviour {
             }
             else
             {
-                isCanFlag = true;   
+                isOver = true;   
             }
         }else if(answerCount==3){
-             isCanFlag = true;
+             isOver = true;
         }
-        if(isCanFlag == true)
+        if(isOver == true)
         {
             answerCount = 0;
 

@@ -158,11 +158,6 @@ public class ManagerAppleAndOrange : MonoBehaviour {
             }
             while (answerIdx[3] == answerIdx[2]);
             //题目类型随机
-            int tmp = 0;
-            // lastAnswer comes from the other fruit kind's round, so it only stops a repeat of
-            // that value, not of the last letter or number asked.
-            tmp = lastAnswer;
-
             if (fruitMode == FruitMode.Apple)
             {
                 arrayLength = questionNum[0];
@@ -173,11 +168,13 @@ public class ManagerAppleAndOrange : MonoBehaviour {
             }
 
             //需要达到的目标随机
+            // lastAnswer comes from the other fruit kind's round, so it only stops a repeat of
+            // that value, not of the last letter or number asked.
             do
             {
                 answers[0] = Random.Range(0, arrayLength);
             }
-            while (answers[0] == tmp);
+            while (answers[0] == lastAnswer);
 
             do
             {
@@ -226,9 +223,7 @@ public class ManagerAppleAndOrange : MonoBehaviour {
             int effectType = 0;
             int rate = 0;
 
-            int g = goalLevel;
-
-            rate = rightNum * 100 / g;
+            rate = rightNum * 100 / goalLevel;
 
             if (rate == 0)
             {
@@ -324,7 +319,7 @@ public class ManagerAppleAndOrange : MonoBehaviour {
     public void DropOver(bool isRightAnswer)
     {
         answerCount++;
-        bool isCanFlag = false;
+        bool isOver = false;
         if(answerCount == 1)
         {
             if (!isRight)
@@ -333,12 +328,12 @@ public class ManagerAppleAndOrange : MonoBehaviour {
             }
             else
             {
-                isCanFlag = true;
+                isOver = true;
             }
         }else if(answerCount == 4){
-            isCanFlag = true;
+            isOver = true;
         }
-        if(isCanFlag == true)
+        if(isOver == true)
         {
             answerCount = 0;
             // fruitMode switches here, before OnDroppingOver builds the next question. The next

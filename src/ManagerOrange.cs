@@ -130,13 +130,12 @@ public class ManagerOrange : MonoBehaviour
 		while(answerIdx[0] == answerIdx[2] || answerIdx[1] == answerIdx[2]);
 
         num = questionNum[1];
-		int lastNum = lastNumber;
 
 		do
 		{
 			answers[0] = Random.Range(0, num);
 		}
-		while(answers[0] == lastNum);
+		while(answers[0] == lastNumber);
 		
 		do
 		{
@@ -181,13 +180,12 @@ public class ManagerOrange : MonoBehaviour
             // answers[0] is never the same as the previous round's asked number, so the monkey
             // never repeats a request twice in a row.
             num = questionNum[1];
-			int lastNum = lastNumber;
 			
 			do
 			{
 				answers[0] = Random.Range(0, num);
 			}
-			while(answers[0] == lastNum);
+			while(answers[0] == lastNumber);
 			
 			do
 			{
@@ -220,11 +218,9 @@ public class ManagerOrange : MonoBehaviour
 			int dirStar = 0;
 			int percentage = 0;
 
-			int tempLevel = goalLevel;
-
 			// Integer percentage. For example, 30 right out of 40 gives 3000 / 40 = 75, which
 			// earns 2 stars.
-			percentage = rightNum * 100 / tempLevel;
+			percentage = rightNum * 100 / goalLevel;
 
 			if(percentage == 0)
 			{
