@@ -53,13 +53,12 @@ public class com_public {
 		isPause= false;
 	}
 	/// <summary>
-	/// x, y, z are the word index, the star index and the score; com_score_main places itself in
-	/// front of the camera when it starts.
+	/// com_score_main places itself in front of the camera when it starts.
 	/// </summary>
-	public static void InitStanceScore (int x, int y, int z) {
-		GameObject score= Object.Instantiate(Resources.Load("com_score", typeof(GameObject))) as GameObject;
-		score.transform.parent= GetCommonCamera().transform;
-		score.GetComponent<com_score_main>().setNumber(x, y, z);
+	public static void InitStanceScore (int word, int star, int score) {
+		GameObject scoreView= Object.Instantiate(Resources.Load("com_score", typeof(GameObject))) as GameObject;
+		scoreView.transform.parent= GetCommonCamera().transform;
+		scoreView.GetComponent<com_score_main>().setNumber(word, star, score);
 	}
 	public static Camera GetCommonCamera () {
 		return Camera.main;

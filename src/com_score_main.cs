@@ -31,12 +31,12 @@ public class com_score_main : MonoBehaviour {
 	private bool BlackIsFade= false;
 	private exSprite BlackExsprite= null;
 	
-	private int howmang_word= 0;
-	private int howmang_score= 0;
+	private int howmany_word= 0;
+	private int howmany_score= 0;
 	/// <summary>
 	/// -1 means no stars; SetStarOne then only plays the closing sound.
 	/// </summary>
-	private int howmang_star= -1;
+	private int howmany_star= -1;
 	private int star_ptr= 0;
 	
 	private Vector3 starScaleXishu= Vector3.one;
@@ -90,16 +90,16 @@ public class com_score_main : MonoBehaviour {
 		StarEndPos[1]= scoreStar[1].transform.position;
 		StarEndPos[2]= scoreStar[2].transform.position;
 		
-		float a= 0f, b= 0f;
-		com_public.getSingleton().getScreen(out a, out b);
+		float width, height;
+		com_public.getSingleton().getScreen(out width, out height);
 		// Stars scale with screen width relative to 1024, e.g. a 2048-wide screen ends them at
 		// scale 2.
-		starScaleXishu= new Vector3(a/1024f, a/1024f, 1f);
+		starScaleXishu= new Vector3(width/1024f, width/1024f, 1f);
 		
-		a/= 80f;
-		b/= 60f;
+		width/= 80f;
+		height/= 60f;
 		// Overlay scale grows with screen size plus a margin of 3 so it covers the edges.
-		scoreBlack.transform.localScale= new Vector3(a + 3f, b + 3f, 1f);
+		scoreBlack.transform.localScale= new Vector3(width + 3f, height + 3f, 1f);
 		// Collected before the stars are spawned, so the fade never touches the flying stars.
 		childExsprite= this.gameObject.GetComponentsInChildren<exSprite>();
 		BlackExsprite= scoreBlack.GetComponent<exSprite>();
@@ -171,35 +171,34 @@ public class com_score_main : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Clamps inputs to valid indexes: x to 0..3 for word_str, y to -1..2 stars, z to five digits.
+	/// Clamps inputs to valid indexes: word to 0..3 for word_str, star to -1..2, score to five digits.
 	/// </summary>
-	public void setNumber (int x, int y, int z) {
-		if (x < 0) { x= 0; }
-		else if (x > 3) { x= 3; }
-		if (y < -1) { y= -1; }
-		else if (y >= 3) { y= 2; }
-		if (z < 0) { z= 0; }
-		else if (z > 99999) { z= 99999; }
-		howmang_word= x;
-		howmang_star= y;
-		howmang_score= z;
+	public void setNumber (int word, int star, int score) {
+		if (word < 0) { word= 0; }
+		else if (word > 3) { word= 3; }
+		if (star < -1) { star= -1; }
+		else if (star >= 3) { star= 2; }
+		if (score < 0) { score= 0; }
+		else if (score > 99999) { score= 99999; }
+		howmany_word= word;
+		howmany_star= star;
+		howmany_score= score;
 	}
 	
 	/// <summary>
 	/// Recursive chain through OverStarOne: each landed star starts the next until star_ptr passes
-	/// howmang_star.
+	/// howmany_star.
 	/// </summary>
 	private void SetStarOne () {
-		if (star_ptr > howmang_star) {
+		if (star_ptr > howmany_star) {
 			com_sound.common_PlaySound("U_070");
 			return ;
 		}
-		int a= star_ptr;
-		GameObject star= Instantiate(com_star, StarBeginPos[a]+ this.transform.position,
+		GameObject star= Instantiate(com_star, StarBeginPos[star_ptr]+ this.transform.position,
 									 Camera.main.transform.rotation) as GameObject;
 		star.transform.localScale= new Vector3(3.5f, 3.5f, 1f);
 		star.transform.parent= this.transform;
-		com_moveto.InitMoveTo(star, StarEndPos[a], 0.42f);
+		com_moveto.InitMoveTo(star, StarEndPos[star_ptr], 0.42f);
 		com_moveto.InitScaleTo(star, starScaleXishu, 0.42f);
 		// Fires just after the 0.42 s flight so the star has arrived before its placeholder is
 		// swapped.
@@ -216,16 +215,16 @@ public class com_score_main : MonoBehaviour {
 	private void SetScoreWord () {
 		exSprite ex= scoreWord.GetComponent<exSprite>();
 		exAtlas atl= ex.atlas;
-		ex.SetSprite(atl, atl.GetIndexByName(word_str[howmang_word]));
+		ex.SetSprite(atl, atl.GetIndexByName(word_str[howmany_word]));
 	}
 	
 	private void SetScoreNum () {
 		int[] data= new int[5];
-		data[0]= howmang_score/10000;
-		data[1]= howmang_score%10000/1000;
-		data[2]= howmang_score%1000/100;
-		data[3]= howmang_score%100/10;
-		data[4]= howmang_score%10;
+		data[0]= howmany_score/10000;
+		data[1]= howmany_score%10000/1000;
+		data[2]= howmany_score%1000/100;
+		data[3]= howmany_score%100/10;
+		data[4]= howmany_score%10;
 		int begin= 0;
 		// Hides leading zeros, but never the last digit, so a score of 0 still shows "0".
 		while (true) {
@@ -238,13 +237,13 @@ public class com_score_main : MonoBehaviour {
 			}
 		}
 		// Starts at -5 and adds half-widths around each digit; e.g. 10 gives centres at 1 and 20.
-		int lenght= -5;
+		int length= -5;
 		for (int ptr= begin; ptr < 5; ptr++) {
 			int id= data[ptr];
-			lenght+= num_wd[id]/2;
-			scoreNum[ptr].transform.localPosition= new Vector3((float)lenght, 38f, 0f);
+			length+= num_wd[id]/2;
+			scoreNum[ptr].transform.localPosition= new Vector3(length, 38f, 0f);
 			scoreNum[ptr].SetSprite(text, text.GetIndexByName(num_str[id]));
-			lenght+= num_wd[id]/2;
+			length+= num_wd[id]/2;
 		}
 	}
 	
