@@ -12,7 +12,7 @@ public abstract class SPG_ButtonBase : SPG_TouchMono
     private exAtlas text;
     private exSprite sp;
     private int ID;
-    private bool reallyclcik;
+    private bool isPressed;
     #endregion
 
 	#region 构造事件
@@ -74,12 +74,12 @@ public abstract class SPG_ButtonBase : SPG_TouchMono
             sp.SetSprite(text, index_cli, false);
         }
 
-        // reallyclcik makes onHover fire once per press, not on every frame.
-        if (!reallyclcik)
+        // isPressed makes onHover fire once per press, not on every frame.
+        if (!isPressed)
         {
             onHover();
         }
-        reallyclcik = true;
+        isPressed = true;
     }
 
     /// <summary>
@@ -96,12 +96,12 @@ public abstract class SPG_ButtonBase : SPG_TouchMono
                 sp.SetSprite(text, index_cli, false);
             }
 
-            if (!reallyclcik)
+            if (!isPressed)
             {
                 onHover();
             }
 
-            reallyclcik = true;
+            isPressed = true;
         }
         else
         {
@@ -109,7 +109,7 @@ public abstract class SPG_ButtonBase : SPG_TouchMono
             {
                 sp.SetSprite(text, index_src, false);
             }
-            reallyclcik = false;
+            isPressed = false;
         }
     }
 
@@ -129,7 +129,7 @@ public abstract class SPG_ButtonBase : SPG_TouchMono
             onClickup();
         }
 
-        reallyclcik = false;
+        isPressed = false;
     }
 	#endregion
 }

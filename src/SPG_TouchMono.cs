@@ -6,7 +6,7 @@ using UnityEngine;
 public class SPG_TouchMono : MonoBehaviour
 {
     #region Member
-    private int ggstate;
+    private int touchMode;
     private bool KEY_D;
     private bool KEY_M;
     private bool KEY_U; 
@@ -33,7 +33,7 @@ public class SPG_TouchMono : MonoBehaviour
 	/// </summary>
 	public int getState
 	{
-		get{ return ggstate;}
+		get{ return touchMode;}
 	}
 	#endregion
 
@@ -89,22 +89,22 @@ public class SPG_TouchMono : MonoBehaviour
     public void RegisterState(SPG_TouchMode state)
     {
 
-		// An unlisted mode leaves ggstate unchanged.
+		// An unlisted mode leaves touchMode unchanged.
 		if (state == SPG_TouchMode.GameRun)
 		{
-			ggstate = 1;
+			touchMode = 1;
 		}
 		else if( state == SPG_TouchMode.GamePause)
 		{
-			ggstate = 2;
+			touchMode = 2;
 		}
 		else if( state == SPG_TouchMode.GameAll)
 		{
-			ggstate = 3;
+			touchMode = 3;
 		}
 		else if( state == SPG_TouchMode.GameNone)
 		{
-			ggstate = 0;
+			touchMode = 0;
 		}
     }
     #endregion

@@ -12,11 +12,11 @@ public class SPG_TouchUpdate : MonoBehaviour
 	/// Instance ID of the object under the pointer during a move or up callback, and -1 at all
 	/// other times.
 	/// </summary>
-	static int ccInstanceID=-1;
+	static int hitInstanceID=-1;
 
 	public static int HitID
 	{
-		get{return ccInstanceID;}
+		get{return hitInstanceID;}
 	}
 	
 	static GameObject myself = null;
@@ -26,7 +26,7 @@ public class SPG_TouchUpdate : MonoBehaviour
 	/// Bit mask tested against each object's getState; a touch is accepted only when the two share
 	/// a bit.
 	/// </summary>
-	static int ggstate = (int)SPG_GameState.GameRunning;
+	static int gameState = (int)SPG_GameState.GameRunning;
 	
 	static Vector3 clickpoint;
 	
@@ -45,7 +45,7 @@ public class SPG_TouchUpdate : MonoBehaviour
 	{
 		sptr=null;
 		setGameState(SPG_GameState.GameRunning);
-		ccInstanceID=-1;
+		hitInstanceID=-1;
 	}
 	
 	void Update () {
@@ -105,13 +105,13 @@ public class SPG_TouchUpdate : MonoBehaviour
 	{
 		// Values outside the four known states leave the current state unchanged.
 		if(g==SPG_GameState.GameRunning)
-			ggstate=(int)g;
+			gameState=(int)g;
 		else if(g==SPG_GameState.GamePauseing)
-			ggstate=(int)g;
+			gameState=(int)g;
 		else if(g==SPG_GameState.GameNothing)
-			ggstate=(int)g;
+			gameState=(int)g;
 		else if(g==SPG_GameState.GameAllthing)
-			ggstate=(int)g;
+			gameState=(int)g;
 	}
 	
 	/// <summary>
@@ -145,7 +145,7 @@ public class SPG_TouchUpdate : MonoBehaviour
 		{
 			sptr.onResetTouch();
 		}
-		ccInstanceID=-1;
+		hitInstanceID=-1;
 		sptr=null;
 	}
 	
@@ -166,7 +166,7 @@ public class SPG_TouchUpdate : MonoBehaviour
 				SPG_TouchMono sp=(SPG_TouchMono)go.GetComponent(typeof(SPG_TouchMono));
 				// GameAllthing (3) matches any object state with bit 1 or 2; GameNothing (0)
 				// blocks every touch.
-				if(sp&&(sp.getState&ggstate)>0)
+				if(sp&&(sp.getState&gameState)>0)
 				{
 					sp.onTouchDown();
 					sptr=sp;
@@ -186,7 +186,7 @@ public class SPG_TouchUpdate : MonoBehaviour
 				GameObject go=hit.transform.gameObject;
 				clickpoint=ca.ScreenToWorldPoint(vec);
 				SPG_TouchMono sp=(SPG_TouchMono)go.GetComponent(typeof(SPG_TouchMono));
-				if(sp&&(sp.getState&ggstate)>0)
+				if(sp&&(sp.getState&gameState)>0)
 				{
 					sp.onTouchDown();
 					sptr=sp;
@@ -208,7 +208,7 @@ public class SPG_TouchUpdate : MonoBehaviour
 			// stays -1.
 			if(sptr.IsHitMove)
 			{
-				bool b=true;
+				bool isMissed=true;
 				
 				if(ca!=null)
 				{
@@ -216,12 +216,12 @@ public class SPG_TouchUpdate : MonoBehaviour
 					Physics.Raycast (ray, out hit,RAYDISTANCE);
 					if(hit.transform != null)
 					{
-						ccInstanceID=hit.transform.gameObject.GetInstanceID();
-						b=false;
+						hitInstanceID=hit.transform.gameObject.GetInstanceID();
+						isMissed=false;
 					}
 				}
 				
-				if(b)
+				if(isMissed)
 				{
 					ca=Camera.main;
 			
@@ -229,8 +229,8 @@ public class SPG_TouchUpdate : MonoBehaviour
 					Physics.Raycast (ray, out hit,RAYDISTANCE);
 					if(hit.transform != null)
 					{
-						ccInstanceID=hit.transform.gameObject.GetInstanceID();
-						b=false;
+						hitInstanceID=hit.transform.gameObject.GetInstanceID();
+						isMissed=false;
 					}
 				}
 			}
@@ -243,7 +243,7 @@ public class SPG_TouchUpdate : MonoBehaviour
 			sptr.onTouchMove();
 			
 			// HitID is valid only inside the onTouchMove call.
-			ccInstanceID=-1;
+			hitInstanceID=-1;
 		}
 	}
 	
@@ -256,7 +256,7 @@ public class SPG_TouchUpdate : MonoBehaviour
 		
 			if(sptr.IsHitUp)
 			{
-				bool b=true;
+				bool isMissed=true;
 				
 				if(ca!=null)
 				{
@@ -264,12 +264,12 @@ public class SPG_TouchUpdate : MonoBehaviour
 					Physics.Raycast (ray, out hit,RAYDISTANCE);
 					if(hit.transform != null)
 					{
-						ccInstanceID=hit.transform.gameObject.GetInstanceID();
-						b=false;
+						hitInstanceID=hit.transform.gameObject.GetInstanceID();
+						isMissed=false;
 					}
 				}
 				
-				if(b)
+				if(isMissed)
 				{
 					ca=Camera.main;
 			
@@ -277,8 +277,8 @@ public class SPG_TouchUpdate : MonoBehaviour
 					Physics.Raycast (ray, out hit,RAYDISTANCE);
 					if(hit.transform != null)
 					{
-						ccInstanceID=hit.transform.gameObject.GetInstanceID();
-						b=false;
+						hitInstanceID=hit.transform.gameObject.GetInstanceID();
+						isMissed=false;
 					}
 				}
 				
@@ -291,7 +291,7 @@ public class SPG_TouchUpdate : MonoBehaviour
 			
 			sptr.onTouchUp();
 			
-			ccInstanceID=-1;
+			hitInstanceID=-1;
 		}
 		// Cleared even when nothing was held, so a release always ends the gesture.
 		sptr=null;
