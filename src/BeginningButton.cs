@@ -21,10 +21,10 @@ public class BeginningButton : MonoBehaviour {
 			difficulty= difficulty_es;
 			buttonCollider= buttonCollider_es;
 		}
-		GameObject n = (GameObject)Instantiate( difficulty[Difficulty.difficulty] );
-        n.transform.parent = clip.transform;
-        n.transform.localPosition = new Vector3(0,0,n.transform.localPosition.z);
-		words[0]=n;
+		GameObject word = (GameObject)Instantiate( difficulty[Difficulty.difficulty] );
+        word.transform.parent = clip.transform;
+        word.transform.localPosition = new Vector3(0,0,word.transform.localPosition.z);
+		words[0]=word;
 		clip.UpdateClipList();
 	}
 	
@@ -61,10 +61,10 @@ public class BeginningButton : MonoBehaviour {
 								int ord=Difficulty.difficulty;
 							ord++;
 							if (ord>2)ord=0;
-							GameObject t = (GameObject)Instantiate( difficulty[ord] );
-							t.transform.parent = clip.transform;
-							t.transform.localPosition = new Vector3(0,-200,t.transform.localPosition.z);
-							words[1]=t;
+							GameObject word = (GameObject)Instantiate( difficulty[ord] );
+							word.transform.parent = clip.transform;
+							word.transform.localPosition = new Vector3(0,-200,word.transform.localPosition.z);
+							words[1]=word;
 							 clip.UpdateClipList();
 							break;
 						}
@@ -78,21 +78,21 @@ public class BeginningButton : MonoBehaviour {
 			// -200 to 0 at twice the speed; both arriving ends the roll. Each counts its arrival
 			// once, whichever frame it comes in.
 			int roll_id=0;
-			float at=300f*Time.deltaTime;
-			Vector3 asd;
+			float step=300f*Time.deltaTime;
+			Vector3 pos;
 			if (words[roll_id]) {
-				asd = words[roll_id].transform.localPosition;
-				asd.y+=at;
-				if (asd.y>=100){ asd.y=-100; GameObject.Destroy(words[roll_id].gameObject);
+				pos = words[roll_id].transform.localPosition;
+				pos.y+=step;
+				if (pos.y>=100){ pos.y=-100; GameObject.Destroy(words[roll_id].gameObject);
 					clip.UpdateClipList(); onPositionCount++; }
 				else{
-					words[roll_id].transform.localPosition=asd;
+					words[roll_id].transform.localPosition=pos;
 				}
 			}
 			roll_id=1;
-				 asd = words[roll_id].transform.localPosition;
-			if (asd.y<0){ asd.y+=at*2; if (asd.y>=0){ asd.y=0; onPositionCount++; } }
-				words[roll_id].transform.localPosition=asd;
+				 pos = words[roll_id].transform.localPosition;
+			if (pos.y<0){ pos.y+=step*2; if (pos.y>=0){ pos.y=0; onPositionCount++; } }
+				words[roll_id].transform.localPosition=pos;
 			
 			// words[0] must become the new label before the next roll, which destroys words[0].
 			if(onPositionCount==2)
