@@ -9,7 +9,7 @@ public abstract class SPG_ButtonBase : SPG_TouchMono
     private int index_cli = -1;
 
     #region Member
-    private exAtlas text;
+    private exAtlas atlas;
     private exSprite sp;
     private int ID;
     private bool isPressed;
@@ -27,17 +27,17 @@ public abstract class SPG_ButtonBase : SPG_TouchMono
 		sp = gameObject.GetComponent<exSprite> ();
 		if (sp)
 		{	
-			text = sp.atlas;
+			atlas = sp.atlas;
 		}
 		if (clickimage != null)
 		{
-            // Needs an exSprite on the object, because text comes from its atlas.
-            index_cli = text.GetIndexByName(clickimage);
+            // Needs an exSprite on the object, because the atlas comes from its sprite.
+            index_cli = atlas.GetIndexByName(clickimage);
 		}
 
 		if (index_src == -1 && sp)
 		{
-			index_src = text.GetIndexByName(sp.GetCurrentElement().name);
+			index_src = atlas.GetIndexByName(sp.GetCurrentElement().name);
 		}
 
 		if (index_cli == -1)
@@ -71,7 +71,7 @@ public abstract class SPG_ButtonBase : SPG_TouchMono
     {
         if (index_cli != -1)
         {
-            sp.SetSprite(text, index_cli, false);
+            sp.SetSprite(atlas, index_cli, false);
         }
 
         // isPressed makes onHover fire once per press, not on every frame.
@@ -93,7 +93,7 @@ public abstract class SPG_ButtonBase : SPG_TouchMono
         {
             if (index_cli != -1)
             {
-                sp.SetSprite(text, index_cli, false);
+                sp.SetSprite(atlas, index_cli, false);
             }
 
             if (!isPressed)
@@ -107,7 +107,7 @@ public abstract class SPG_ButtonBase : SPG_TouchMono
         {
             if (index_src != -1)
             {
-                sp.SetSprite(text, index_src, false);
+                sp.SetSprite(atlas, index_src, false);
             }
             isPressed = false;
         }
@@ -120,7 +120,7 @@ public abstract class SPG_ButtonBase : SPG_TouchMono
     {
         if (index_src != -1)
         {
-            sp.SetSprite(text, index_src, false);
+            sp.SetSprite(atlas, index_src, false);
         }
 
         // Releasing counts as a click only when the touch is still over this button.

@@ -12,16 +12,16 @@ public class com_sound {
 		return single;
 	}
 	
-	private float PlaySound (string file, bool des) {
+	private float PlaySound (string file, bool keepOnLoad) {
 		AudioClip ac= getSoundClip(file);
 		if (ac != null) {
 			GameObject audiobj= new GameObject("common_sound");
 			audiobj.transform.position= new Vector3(0f, 0f, 0f);
 			AudioSource audioSrc= audiobj.AddComponent<AudioSource>();
 			audioSrc.PlayOneShot(ac);
-			if (des) {
-				// With des set, the sound survives a scene load; it is still destroyed once the
-				// clip ends.
+			if (keepOnLoad) {
+				// With keepOnLoad set, the sound survives a scene load; it is still destroyed
+				// once the clip ends.
 				Object.DontDestroyOnLoad(audiobj);
 			}
 			// One extra second after the clip so PlayOneShot is never cut short.
@@ -34,12 +34,9 @@ public class com_sound {
 	/// Clips come from Resources/sound/; a missing name gives null and PlaySound returns 0.
 	/// </summary>
 	private AudioClip getSoundClip (string str) {
-		string strr= "sound/"+ str;
-		AudioClip AC= Resources.Load(strr, typeof(AudioClip)) as AudioClip;
-		return AC;
+		return Resources.Load("sound/"+ str, typeof(AudioClip)) as AudioClip;
 	}
-	public static float common_PlaySound (string sound_file_name, bool des= false) {
-		com_sound cs= com_sound.getSingleton();
-		return cs.PlaySound(sound_file_name, des);
+	public static float common_PlaySound (string sound_file_name, bool keepOnLoad= false) {
+		return getSingleton().PlaySound(sound_file_name, keepOnLoad);
 	}
 }
