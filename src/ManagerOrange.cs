@@ -215,7 +215,7 @@ public class ManagerOrange : MonoBehaviour
 		if(score == goalLevel)
 		{
 			int stars = 0;
-			int dirStar = 0;
+			int effectType = 0;
 			int percentage = 0;
 
 			// Integer percentage. For example, 30 right out of 40 gives 3000 / 40 = 75, which
@@ -225,26 +225,26 @@ public class ManagerOrange : MonoBehaviour
 			if(percentage == 0)
 			{
 				stars = 0;
-				dirStar = -1;
+				effectType = -1;
 			}
 			else if(percentage > 0 && percentage < 30)
 			{
 				stars = 1;
-				dirStar = 0;
+				effectType = 0;
 			}
 			else if(percentage < 80)
 			{
 				stars = 2;
-				dirStar = 1;
+				effectType = 1;
 			}
 			else if(percentage >= 80 && percentage <= 100)
 			{
 				stars = 3;
-				dirStar = 2;
+				effectType = 2;
 			}
 			
 			// Passed in hundredths, so 75% is sent as 7500.
-			com_public.InitStanceScore(stars, dirStar, percentage * 100);
+			com_public.InitStanceScore(stars, effectType, percentage * 100);
 			isGameOver = true;
 
 			Manager.mode = Manager.RunningMode.LevelComplete;

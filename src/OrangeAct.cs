@@ -52,9 +52,9 @@ public class OrangeAct : MonoBehaviour
 			// A tap counts only when both the press and the release land on the orange.
 			if(Input.GetMouseButtonDown(0))
 			{
-				Ray tRay = Camera.main.ScreenPointToRay(Input.mousePosition);
+				Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 				RaycastHit hit;
-				if(normal.collider.Raycast(tRay, out hit, 1000))
+				if(normal.collider.Raycast(ray, out hit, 1000))
 				{
 					isDown = true;
 					normal.SetActive(false);
@@ -64,9 +64,9 @@ public class OrangeAct : MonoBehaviour
 			else if(Input.GetMouseButtonUp(0) && isDown)
 			{
 				isDown = false;
-				Ray tRay = Camera.main.ScreenPointToRay(Input.mousePosition);
+				Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 				RaycastHit hit;
-				if(pressed.collider.Raycast(tRay, out hit, 1000))
+				if(pressed.collider.Raycast(ray, out hit, 1000))
 				{
 					gameManager.SendMessage("CheckOrangeAnswer", num);
 				}
